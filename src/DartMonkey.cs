@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class DartMonkey : MonoBehaviour
+{
+	public LayerMask balloonMask;
+	public float range;
+	public GameObject projectile;
+	public Transform firePoint;
+	public float projectileSpeed;
+	public GameObject balloon;
+
+	public float RotationSpeed;
+
+	private Vector3 previousPosition;
+	private Vector3 bloonPrediction;
+
+	// Start is called before the first frame update
+	void Start()
+	{
+		balloon = GameObject.Find("balloon");
+		GetComponent<Animator>().SetBool("isShooting", false);
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+		Vector3 balloonMotion = ((balloon.transform.position - Vector3.Lerp(balloon.transform.position, previousPosition, 0.5f)) / Time.deltaTime);
+		bloonPrediction = balloon.transform.position + balloonMotion;
+		previousPosition = balloon.transform.position;
+
+		GetComponent<Animator>().SetBool("isShooting", false);
+		Shoot();
+	}
+
+	void Shoot()
+	{
+		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		{
+			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
+			newDart.x = 0;
+			newDart.z = 0;
+			transform.rotation = Quaternion.Slerp(this.transform.rotation, newDart, Time.deltaTime * RotationSpeed);
+			GetComponent<Animator>().SetBool("isShooting", true);
+		}
+	}
+
+	void ShootDart()
+	{
+		GameObject newDart = Instantiate(projectile, firePoint) as GameObject;
+		newDart.transform.SetParent(null);
+		newDart.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
+	}
+}

@@ -1,0 +1,61 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GlueGunner : MonoBehaviour
+{
+	public LayerMask balloonMask;
+	public float range;
+	public GameObject projectile;
+	public Transform firePoint;
+	public float projectileSpeed;
+	public GameObject balloon;
+
+	public float RotationSpeed;
+
+	private Vector3 previousPosition;
+	private Vector3 bloonPrediction;
+
+	public float fireRate;
+
+
+	// Start is called before the first frame update
+	void Start()
+    {
+		balloon = GameObject.Find("balloon");
+		StartCoroutine(ShootWait());
+	}
+	// Update is called once per frame
+	void Update()
+    {
+		Vector3 balloonMotion = ((balloon.transform.position - previousPosition) / Time.deltaTime);
+		bloonPrediction = balloon.transform.position + balloonMotion;
+		previousPosition = balloon.transform.position;
+
+		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		{
+			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
+			newDart.x = 0;
+			newDart.z = 0;
+			transform.rotation = Quaternion.Slerp(this.transform.rotation, newDart, Time.deltaTime * RotationSpeed);
+		}
+	}
+
+	IEnumerator ShootWait()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(fireRate);
+			ShootGlue();
+		}
+	}
+	public void ShootGlue()
+	{
+		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		{
+			GameObject newDart = Instantiate(projectile, firePoint) as GameObject;
+			newDart.transform.SetParent(null);
+			newDart.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
+		}
+    }
+}
