@@ -187,10 +187,12 @@ public class BloonAbilityController: MonoBehaviour
 
     /// <summary>
     /// Plays the pulse effect for three seconds, locally or on all clients through the same RPC
-    /// pattern as the boosts.
+    /// pattern as the boosts, and switches the towers off through their EMPlisteners meanwhile.
     /// </summary>
     IEnumerator ActivateEMP()
     {
+        empUsedThisRound = true;
+        FindTowersToEMP(true);
         if (SingleOrMultiSelect.SingleOrMulti == "Multiplayer")
         {
             view.RPC("StartEMPEffect", RpcTarget.All);
@@ -201,6 +203,7 @@ public class BloonAbilityController: MonoBehaviour
         }
 
         yield return new WaitForSeconds(3);
+        FindTowersToEMP(false);
         if (SingleOrMultiSelect.SingleOrMulti == "Multiplayer")
         {
             view.RPC("StopEMPEffect", RpcTarget.All);
@@ -211,9 +214,13 @@ public class BloonAbilityController: MonoBehaviour
         }
     }
 
-    private void FindTowersToEMP()
+    private void FindTowersToEMP(bool isEMPd)
     {
-
+        foreach (EMPlistener listener in FindObjectsOfType<EMPlistener>())
+        {
+            listener.EMPOnTrigger = isEMPd;
+            listener.EMPOffTrigger = !isEMPd;
+        }
     }
 
     /// <summary>

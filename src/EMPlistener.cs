@@ -42,6 +42,7 @@ public class EMPlistener : MonoBehaviour
             {
                 comp.enabled = false;
             }
+            this.enabled = true;
 
             if(GetComponent<MeshRenderer>() != null)
             {

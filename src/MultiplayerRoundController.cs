@@ -77,9 +77,9 @@ public class MultiplayerRoundController : MonoBehaviour
         // Only the master client sends the RPCs, so each start or round is broadcast once.
         if (PhotonNetwork.IsMasterClient)
         {
-            // With the timer at 30 and decremented first, this holds from the first frame, and it
-            // stays true until the StartTheGame RPC sets isGameStarted.
-            if (timerAmountLeft <= 30 && !isGameStarted)
+            // Holds once the 30-second countdown has run out, until the StartTheGame RPC sets
+            // isGameStarted.
+            if (timerAmountLeft <= 0 && !isGameStarted)
             {
                 view.RPC("StartTheGame", RpcTarget.All);
             }

@@ -58,8 +58,7 @@ public class PauseMenu : MonoBehaviour
     }
     public void RestartGame()
     {
-        // Always reloads SampleScene, whichever level is being played.
-        SceneManager.LoadScene("SampleScene");
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         PauseMenuCanvas.SetActive(false);
         GameUI.SetActive(true);
         if (PhotonNetwork.CurrentRoom == null)
@@ -86,6 +85,7 @@ public class PauseMenu : MonoBehaviour
         }
         // Restores normal time, since an offline pause set it to zero.
         Time.timeScale = 1;
+        isPaused = false;
         SceneManager.LoadScene("SingleOrMulti");
         GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
     }

@@ -234,9 +234,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void BuyEMPConsumable()
     {
-        // This only plays the button sound; no value changes.
         if (UpgradeShop.dollars >= 1.0f)
         {
+            BloonAbilityController.empPurchased = true;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
 
         }

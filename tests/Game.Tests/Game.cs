@@ -1,0 +1,61 @@
+/*
+ * Plays the game as a user would: through the example host's start (Program.Run) and its commands,
+ * then looks at what they left in the stand-in's scene.
+ */
+using System.IO;
+using Photon.Pun;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game
+{
+    static StringWriter output;
+    static Commands commands;
+
+    public static readonly string[] ToLevelSelect = { "click MainMenuController.LoadLevelSelect", "click SingleOrMultiSelect.SinglePlayerSelected" };
+    public static readonly string[] Hedge = { "click MainMenuController.LoadLevelSelect", "click SingleOrMultiSelect.SinglePlayerSelected",
+        "click LevelSelect.SelectedHedge", "click GameModeSelect.EasySelect" };
+    /// <summary>Connected, in a quick-match room as master (the monkey) with Bob, the bloon.</summary>
+    public static readonly string[] MonkeyMatch = { "click MainMenuController.LoadLevelSelect", "click ConnectToServer.OnClickConnect",
+        "click MatchmakingLobbyManager.FindMatch", "remote join Bob", "wait 0.1" };
+    /// <summary>Joined Ann's hidden room "r1" as the bloon, and followed her into Level2.</summary>
+    public static readonly string[] BloonMatch = { "click MainMenuController.LoadLevelSelect", "click ConnectToServer.OnClickConnect",
+        "remote room r1 hidden", "type RoomNameInput r1", "click MatchmakingLobbyManager.CreateOrJoinPrivateRoom", "wait 0.1",
+        "remote level Level2", "wait 0.1" };
+
+    /// <summary>Starts the host afresh and runs the commands; returns what it printed.</summary>
+    public static string Start(params string[] lines)
+    {
+        Engine.Reset();
+        PhotonRemote.Reset();
+        output = new StringWriter();
+        Program.Run(new StringReader(string.Join("\n", lines)), output);
+        commands = new Commands(output);
+        return output.ToString();
+    }
+
+    public static string Start(string[] prefix, params string[] lines) => Start(Join(prefix, lines));
+
+    /// <summary>More commands in the same run; returns what they printed.</summary>
+    public static string Then(params string[] lines)
+    {
+        int from = output.GetStringBuilder().Length;
+        foreach (var line in lines) commands.Execute(line);
+        return output.ToString().Substring(from);
+    }
+
+    static string[] Join(string[] a, string[] b)
+    {
+        var all = new string[a.Length + b.Length];
+        a.CopyTo(all, 0);
+        b.CopyTo(all, a.Length);
+        return all;
+    }
+
+    public static GameObject Find(string name) => GameObject.Find(name) ?? Engine.FindAny(name);
+
+    /// <summary>A clone of the host's prefab, as the game's own Instantiate makes one.</summary>
+    public static GameObject Place(string prefab, Vector3 at) => Object.Instantiate(Engine.Prefabs[prefab], at, Quaternion.identity);
+}
