@@ -40,7 +40,6 @@ public class MonkeyPlayerController : MonoBehaviour
     void Update()
     {
 
-        UpgradeShop.dollars = 1e8f;
         if (!isPlayerFrozen)
         {
             groundedPlayer = controller.isGrounded;

@@ -2,7 +2,10 @@
  * Plays the game as a user would: through the example host's start (Program.Run) and its commands,
  * then looks at what they left in the stand-in's scene.
  */
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
@@ -25,9 +28,16 @@ static class Game
         "remote room r1 hidden", "type RoomNameInput r1", "click MatchmakingLobbyManager.CreateOrJoinPrivateRoom", "wait 0.1",
         "remote level Level2", "wait 0.1" };
 
-    /// <summary>Starts the host afresh and runs the commands; returns what it printed.</summary>
+    /// <summary>The game's static fields as the program starts, before any test changed them.</summary>
+    static readonly List<(FieldInfo field, object value)> startStatics = typeof(PlayerMove).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+
+    /// <summary>Starts the host afresh, as a new program, and runs the commands; returns what it printed.</summary>
     public static string Start(params string[] lines)
     {
+        foreach (var (field, value) in startStatics) field.SetValue(null, value);
         Engine.Reset();
         PhotonRemote.Reset();
         output = new StringWriter();
