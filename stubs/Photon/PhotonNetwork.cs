@@ -57,29 +57,9 @@ namespace Photon.Pun
             get { return currentRoom != null; }
         }
 
-        public static bool InLobby
-        {
-            get { return inLobby; }
-        }
-
-        public static bool IsConnected
-        {
-            get { return state != ClientState.Disconnected && state != ClientState.ConnectingToMaster; }
-        }
-
-        public static bool IsConnectedAndReady
-        {
-            get { return state == ClientState.ConnectedToMaster || state == ClientState.Joined; }
-        }
-
         public static bool IsMasterClient
         {
             get { return currentRoom != null && currentRoom.MasterClientId == localPlayer.ActorNumber; }
-        }
-
-        public static Player MasterClient
-        {
-            get { return currentRoom == null ? null : currentRoom.GetPlayer(currentRoom.MasterClientId); }
         }
 
         public static bool ConnectUsingSettings()
