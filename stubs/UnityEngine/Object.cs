@@ -136,7 +136,6 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         public bool enabled { get => isEnabled; set => isEnabled = value; }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     /// <summary>Scripts: Awake, Start, Update, LateUpdate and the physics messages are called by name (Engine).</summary>
