@@ -177,20 +177,6 @@ namespace Photon.Realtime
             }
         }
 
-        /// <summary>A hidden room stays out of room lists and random joins.</summary>
-        public new bool IsVisible
-        {
-            get { return isVisible; }
-            set
-            {
-                if (isVisible != value)
-                {
-                    isVisible = value;
-                    PhotonNetwork.RoomListChanged();
-                }
-            }
-        }
-
         public Player GetPlayer(int actorNumber)
         {
             Player player;
