@@ -170,7 +170,7 @@ public class MultiplayerTests
         Assert.True(Shown("FreePlayCanvas"));
         Game.Then("click MultiplayerController.FreePlaySelected");
         Assert.True(MultiplayerController.inFreePlay);
-        Assert.False(Game.Find("FreePlayCanvas").activeSelf);
+        Assert.False(Game.Find("FreePlayCanvas").activeInHierarchy);
     }
 
     [Fact]
@@ -179,6 +179,34 @@ public class MultiplayerTests
         Assert.Contains("EndText: Player Left", Game.Start(Game.MonkeyMatch, "remote leave", "show"));
         Assert.Contains("EndText: You Won!", Game.Start(Game.MonkeyMatch, "remote rpc Player BroadcastDeath 0", "show"));
         Assert.Equal("YouWon", MultiplayerController.reasonForEnd);
+        Game.Start(Game.BloonMatch);
+        PlayerHealth.PlayerLives = 0;
+        Assert.Contains("EndText: You Lost", Game.Then("wait 0.1", "show"));
+        Game.Start(Game.MonkeyMatch);
+        PhotonNetwork.Disconnect();  // the connection drops
+        Assert.Contains("EndText: Disconnected", Game.Then("wait 0.1", "show"));
+    }
+
+    [Fact]
+    public void TheBloonsHealthGlueAndDeathArriveByRpc()
+    {
+        Game.Start(Game.MonkeyMatch, "remote rpc Player BroadcastHealthChange 15 0 0.5 0", "remote rpc Player BroadcastGlueChange true", "wait 0.1");
+        Assert.Equal("CeramicBroken2Mat", Game.Find("balloon").GetComponent<MeshRenderer>().material.name);
+        Assert.Equal(0.5f, PlayerHealth.RegrowRatePerSec);
+        Assert.True(Shown("glueHeartBloonOverlay"));
+    }
+
+    [Fact]
+    public void OnLevel4TheBloonLosesALifeWhenItsRoundTimeRunsOut()
+    {
+        Game.Start(Game.BloonMatch.Select(c => c.Replace("Level2", "Level4")).ToArray());
+        Game.Then("remote rpc Player StartTheGame", "hold W 1");  // Ann, the master, starts the game
+        int lives = PlayerHealth.PlayerLives;
+        Game.Then("wait 238");
+        Assert.Equal(lives, PlayerHealth.PlayerLives);
+        Game.Then("wait 1.1");
+        Assert.Equal(lives - 1, PlayerHealth.PlayerLives);
+        Assert.True(GameObject.Find("Player").transform.position.z < 0.5f);
     }
 
     [Fact]
@@ -187,6 +215,32 @@ public class MultiplayerTests
         Assert.Contains("scene: Level", Game.Start(Game.MonkeyMatch, "wait 419", "show"));
         Assert.Contains("scene: SingleOrMulti", Game.Then("wait 2", "show"));
         Reconnects();
+    }
+
+    [Fact]
+    public void EffigiesStandOnTheTerrainAwayFromTheBloonTheMonkeysAreaAndOtherTowers()
+    {
+        Game.Start(Game.MonkeyMatch, "key F", "wait 0.1");
+        var monkey = Game.Find("MonkeyPlayer(Clone)").transform;
+        var reach = Game.Find("AceEffigy(Clone)").transform.position - monkey.position;
+        string Aim(float x, float z, string effigy)
+        {
+            monkey.position = new Vector3(x, 0, z) - reach;
+            return Game.Then("wait 0.1", "look " + effigy);
+        }
+        const string blue = "material blueTowerEffigyMat", red = "material redTowerEffigyMat";
+        Assert.Contains(red, Aim(4.5f, 0, "AceEffigy(Clone)"));  // within 5 of the bloon at StartPoint
+        Assert.Contains(red, Aim(0, 10, "AceEffigy(Clone)"));  // in the monkey's no-build area
+        Assert.Contains(red, Aim(40, 10, "AceEffigy(Clone)"));  // off the terrain's boundary
+        Assert.Contains(blue, Aim(10, 10, "AceEffigy(Clone)"));
+        Game.Then("key F", "wait 0.1", "key F", "wait 0.1");
+        Assert.Contains(red, Aim(12.2f, 10, "AceEffigy(Clone)"));  // 2.2 from the ace
+        Assert.Contains(blue, Aim(12.6f, 10, "AceEffigy(Clone)"));
+        // glue and spikes may stand 2 from a tower, and off the terrain's boundary
+        Game.Then("key Q", "key Q");
+        Assert.Contains(blue, Aim(12.2f, 10, "MonkeyGlueEffigy(Clone)"));
+        Assert.Contains(red, Aim(11.8f, 10, "MonkeyGlueEffigy(Clone)"));
+        Assert.Contains(blue, Aim(40, 10, "MonkeyGlueEffigy(Clone)"));
     }
 
     [Fact]

@@ -7,9 +7,14 @@ public class SinglePlayerTests
     static GameObject Player => Game.Find("Player");
 
     /// <summary>Easy Level2 with the round's own tower taken away and a sturdy bloon.</summary>
-    static void QuietLevel(params string[] then)
+    static void QuietLevel(params string[] then) => QuietLevelOn(Game.Hedge, then);
+
+    static string[] HedgeOn(string mode) =>
+        new[] { Game.ToLevelSelect[0], Game.ToLevelSelect[1], "click LevelSelect.SelectedHedge", "click GameModeSelect." + mode };
+
+    static void QuietLevelOn(string[] start, params string[] then)
     {
-        Game.Start(Game.Hedge);
+        Game.Start(start);
         foreach (Transform t in Game.Find("Towers").transform) Object.Destroy(t.gameObject);
         PlayerHealth.PlayerMaxHealth = PlayerHealth.Health = 100;
         Game.Then("wait 0.1");
@@ -48,6 +53,11 @@ public class SinglePlayerTests
         Assert.InRange(Player.transform.position.z, free * 0.6f, free * 0.7f);
 
         QuietLevel();
+        Game.Place("IceMonkeyLv2", Player.transform.position + new Vector3(6, 0, 0));
+        Game.Then("wait 0.1");
+        Assert.Equal("ice", PlayerMove.slowingReason);
+
+        QuietLevel();
         PlayerMove.isPlayerFrozen = true;
         Game.Then("hold D 1");
         Assert.Equal(0f, Player.transform.position.x);
@@ -63,24 +73,36 @@ public class SinglePlayerTests
         Assert.True(Player.transform.position.z < 15f);
     }
 
-    [Fact]
-    public void RoundsBringTheBossStrongerTowersAndTheWin()
+    [Theory]
+    [InlineData("EasySelect", 150, 20, "SunAvatar(Clone)")]
+    [InlineData("MediumSelect", 125, 25, "SunTemple(Clone)")]
+    [InlineData("HardSelect", 100, 30, "SunGod(Clone)")]
+    public void EachDifficultyPaysItsIncomeBringsItsBossAndIsWonAtItsRound(string mode, int income, int bossRound, string boss)
     {
-        QuietLevel();
-        RoundController.RoundCounter = 19;
+        QuietLevelOn(HedgeOn(mode));
+        float dollars = UpgradeShop.dollars;
         Game.Then("hold W 3");
-        Assert.Equal(20, RoundController.RoundCounter);
-        Assert.NotNull(GameObject.Find("SunAvatar(Clone)"));
+        Assert.Equal(dollars + income, UpgradeShop.dollars);
 
-        RoundController.RoundCounter = 39;
-        PlayerHealth.Health = 100;
+        RoundController.RoundCounter = bossRound - 2;
+        Game.Then("hold W 3");
+        Assert.Null(GameObject.Find(boss));
+        Game.Then("hold W 3");
+        Assert.Equal(bossRound, RoundController.RoundCounter);
+        Assert.NotNull(GameObject.Find(boss));
+        Assert.Contains("EndText: You Won!", Game.Then("hold W 3", "show"));
+        Assert.True(Game.Find("EndCanvas").activeInHierarchy);
+    }
+
+    [Fact]
+    public void TowersHitHarderEveryTwentyRoundsFromRound40()
+    {
+        QuietLevelOn(HedgeOn("EndlessSelect"));
+        RoundController.RoundCounter = 38;
+        Game.Then("hold W 3");
+        Assert.Equal(1, RoundController.TowerDamage);
         Game.Then("hold W 3");
         Assert.Equal(2, RoundController.TowerDamage);
-
-        QuietLevel();
-        RoundController.RoundCounter = 20;
-        Assert.Contains("EndText: You Won!", Game.Then("hold W 3", "show"));
-        Assert.True(Game.Find("EndCanvas").activeSelf);
     }
 
     [Theory]
@@ -91,6 +113,7 @@ public class SinglePlayerTests
     [InlineData("TackShooter")]
     [InlineData("TackShooterLv2")]
     [InlineData("SuperMonkey")]
+    [InlineData("Ace")]
     [InlineData("GlueGunnerLv2")]
     [InlineData("Engineer")]
     [InlineData("SunAvatar")]
@@ -101,7 +124,8 @@ public class SinglePlayerTests
     {
         QuietLevel("hold W 1");
         var at = Player.transform.position;
-        Game.Place(tower, tower == "RoadSpikes" ? at : at + new Vector3(6, 0, 0));
+        // the ace circles 10 around its tower
+        Game.Place(tower, at + new Vector3(tower == "RoadSpikes" ? 0 : tower == "Ace" ? 10 : 6, 0, 0));
         Game.Then("wait 8");
         Assert.True(PlayerHealth.Health < 100, tower + " left health at " + PlayerHealth.Health);
     }
@@ -151,19 +175,28 @@ public class SinglePlayerTests
         PlayerHealth.Health = 3;
         Game.Then("wait 0.1");
         Assert.Equal("GreenBloonMat", Game.Find("balloon").GetComponent<MeshRenderer>().material.name);
+        PlayerHealth.Health = 15;
+        Game.Then("wait 0.1");
+        Assert.Equal("CeramicBroken2Mat", Game.Find("balloon").GetComponent<MeshRenderer>().material.name);
 
         PlayerHealth.MOABHealth = 50;
         PlayerHealth.FortificationHealth = 5;
         Game.Then("wait 0.1");
-        Assert.True(Game.Find("moab").activeSelf);
+        Assert.True(Game.Find("moab").activeInHierarchy);
         Assert.Equal("moabDmg2mat", Game.Find("moab").GetComponent<MeshRenderer>().material.name);
         Assert.False(Game.Find("balloon").GetComponent<MeshRenderer>().enabled);
-        Assert.True(Game.Find("MOABFortification").activeSelf);
+        Assert.True(Game.Find("MOABFortification").activeInHierarchy);
+
+        PlayerHealth.MOABHealth = 150;
+        Game.Then("wait 0.1");
+        Assert.Equal("bfbDmg3mat", Game.Find("bfb").GetComponent<MeshRenderer>().material.name);
+        Assert.False(Game.Find("moab").activeInHierarchy);
+        Assert.True(Game.Find("BFBFortification").activeInHierarchy);
 
         PlayerHealth.MOABHealth = 300;
         Game.Then("wait 0.1");
-        Assert.True(Game.Find("zomg").activeSelf);
-        Assert.True(Game.Find("ZOMGFortification").activeSelf);
+        Assert.True(Game.Find("zomg").activeInHierarchy);
+        Assert.True(Game.Find("ZOMGFortification").activeInHierarchy);
 
         PlayerHealth.MOABHealth = 0;
         PlayerHealth.FortificationHealth = 0;
@@ -171,7 +204,7 @@ public class SinglePlayerTests
         Game.Then("key E", "click UpgradeShop.UpgradeRegrow", "key E", "wait 0.1");
         Assert.True(Game.Find("heartBloon").GetComponent<MeshRenderer>().enabled);
         Assert.False(Game.Find("balloon").GetComponent<MeshRenderer>().enabled);
-        Assert.True(Game.Find("glueHeartBloonOverlay").activeSelf);
+        Assert.True(Game.Find("glueHeartBloonOverlay").activeInHierarchy);
     }
 
     [Fact]
@@ -206,10 +239,16 @@ public class SinglePlayerTests
         Assert.Contains("SpeedBoostQuantity: Multiplier: 1.60", shown);
         Assert.Contains("RegrowAmpQuantity: Multiplier: 3.50", shown);
         Assert.Contains("FortificationQuantity: Not Purchased", shown);
+        // each boost's next purchase adds less: half as much for speed, 60% for regrow and fortification
+        shown = Game.Then("click UpgradeShop.BuySpeedConsumable", "click UpgradeShop.BuyRegrowAmpConsumable",
+            "click UpgradeShop.BuyFortificationConsumable", "click UpgradeShop.BuyFortificationConsumable", "show");
+        Assert.Contains("SpeedBoostQuantity: Multiplier: 1.90", shown);
+        Assert.Contains("RegrowAmpQuantity: Multiplier: 4.40", shown);
+        Assert.Contains("FortificationQuantity: Multiplier: 0.68", shown);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Game.Then("key E", "wait 0.1");
-        Assert.False(Game.Find("ShopCanvas").activeSelf);
+        Assert.False(Game.Find("ShopCanvas").activeInHierarchy);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 
         PlayerMove.playerMaxSpeed = 16;
@@ -223,7 +262,7 @@ public class SinglePlayerTests
     {
         QuietLevel("key E", "click UpgradeShop.BuySpeedConsumable", "click UpgradeShop.BuyRegrowAmpConsumable",
             "click UpgradeShop.BuyFortificationConsumable", "click UpgradeShop.BuyEMPConsumable", "key E");
-        Assert.True(Game.Find("SpeedBoostAvailability").activeSelf);
+        Assert.True(Game.Find("SpeedBoostAvailability").activeInHierarchy);
         var tower = Game.Place("DartMonkey", new Vector3(10, 0, 10));
         Game.Then("key Alpha1", "key Alpha2", "key Alpha3", "key Alpha4");
         Assert.True(BloonAbilityController.isSpeedBoostActive);
@@ -232,7 +271,7 @@ public class SinglePlayerTests
         Assert.True(Game.Find("EMPParticles").GetComponent<ParticleSystem>().isPlaying);
         Assert.Equal(50, PlayerHealth.FortificationHealth);
         Assert.False(tower.GetComponent<DartMonkey>().enabled);
-        Assert.False(Game.Find("SpeedBoostAvailability").activeSelf);
+        Assert.False(Game.Find("SpeedBoostAvailability").activeInHierarchy);
 
         Game.Then("wait 3.1");
         Assert.False(BloonAbilityController.isSpeedBoostActive);
@@ -241,6 +280,11 @@ public class SinglePlayerTests
         Game.Then("key Alpha1", "key Alpha4");
         Assert.False(BloonAbilityController.isSpeedBoostActive);
         Assert.True(tower.GetComponent<DartMonkey>().enabled);
+
+        // as a MOAB the shield is sized from the MOAB's health
+        QuietLevel("key E", "click UpgradeShop.UpgradeMOAB", "click UpgradeShop.BuyFortificationConsumable", "key E", "key Alpha3");
+        Assert.Equal(Mathf.RoundToInt(0.5f * PlayerHealth.MOABMaxHealth), PlayerHealth.FortificationHealth);
+        Assert.NotEqual(PlayerHealth.PlayerMaxHealth, PlayerHealth.MOABMaxHealth);
     }
 
     [Fact]
@@ -261,12 +305,12 @@ public class SinglePlayerTests
     public void EscapePausesAndResumes()
     {
         Game.Start(Game.Hedge, "key Escape", "hold W 1");
-        Assert.True(Game.Find("PauseMenuCanvas").activeSelf);
-        Assert.False(Game.Find("GameUI").activeSelf);
+        Assert.True(Game.Find("PauseMenuCanvas").activeInHierarchy);
+        Assert.False(Game.Find("GameUI").activeInHierarchy);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Player.transform.position.z < 0.5f);
         Game.Then("key Escape", "hold W 1");
-        Assert.False(Game.Find("PauseMenuCanvas").activeSelf);
+        Assert.False(Game.Find("PauseMenuCanvas").activeInHierarchy);
         Assert.True(Player.transform.position.z > 5f);
 
         Game.Then("click PauseMenu.toggleFullscreen");
@@ -294,7 +338,7 @@ public class SinglePlayerTests
         Assert.Contains("scene: SingleOrMulti", Game.Start(Game.Hedge, "key Escape", "click PauseMenu.ReturnToMenu", "show"));
         Assert.Equal(1f, Time.timeScale);
         Game.Then("click SingleOrMultiSelect.SinglePlayerSelected", "click LevelSelect.SelectedHedge", "click GameModeSelect.EasySelect", "key Escape");
-        Assert.True(Game.Find("PauseMenuCanvas").activeSelf);
+        Assert.True(Game.Find("PauseMenuCanvas").activeInHierarchy);
     }
 
     [Fact]
