@@ -99,7 +99,8 @@ public class Commands
         return s;
     }
 
-    static GameObject Find(string name) => GameObject.Find(name) ?? Engine.FindAny(name);
+    /// <summary>The active object of that name, else a hidden one in the scene.</summary>
+    public static GameObject Find(string name) => GameObject.Find(name) ?? Engine.FindAny(name);
 
     static bool Simple(Type t) => t == typeof(string) || t.IsPrimitive;
 

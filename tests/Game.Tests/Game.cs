@@ -64,7 +64,7 @@ static class Game
         return all;
     }
 
-    public static GameObject Find(string name) => GameObject.Find(name) ?? Engine.FindAny(name);
+    public static GameObject Find(string name) => Commands.Find(name);
 
     /// <summary>A clone of the host's prefab, as the game's own Instantiate makes one.</summary>
     public static GameObject Place(string prefab, Vector3 at) => Object.Instantiate(Engine.Prefabs[prefab], at, Quaternion.identity);

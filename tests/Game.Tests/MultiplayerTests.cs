@@ -188,7 +188,7 @@ public class MultiplayerTests
     }
 
     [Fact]
-    public void TheBloonsHealthGlueAndDeathArriveByRpc()
+    public void TheBloonsHealthAndGlueArriveByRpc()
     {
         Game.Start(Game.MonkeyMatch, "remote rpc Player BroadcastHealthChange 15 0 0.5 0", "remote rpc Player BroadcastGlueChange true", "wait 0.1");
         Assert.Equal("CeramicBroken2Mat", Game.Find("balloon").GetComponent<MeshRenderer>().material.name);
