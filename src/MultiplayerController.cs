@@ -37,6 +37,7 @@ public class MultiplayerController : MonoBehaviourPunCallbacks
             // The round controller on EndPoint is turned off in a room, since
             // MultiplayerRoundController runs the rounds there instead.
             GameObject.Find("EndPoint").GetComponent<RoundController>().enabled = false;
+            RoundController.GameFinished = false;
             GameObject.Find("Player").SetActive(false);
 
             if (PhotonNetwork.IsMasterClient)

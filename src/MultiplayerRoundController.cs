@@ -22,7 +22,7 @@ public class MultiplayerRoundController : MonoBehaviour
     public bool newRoundTriggered;
     /// <summary>
     /// A very large default, so the limit only matters on Level4, where Awake sets it to 240
-    /// seconds.
+    /// seconds; on other levels Awake sets the default back.
     /// </summary>
     public static float bloonTimePerRound = 100000000000000;
     public static float bloonTimeRemaining;
@@ -32,6 +32,10 @@ public class MultiplayerRoundController : MonoBehaviour
         if(SceneManager.GetActiveScene().name == "Level4")
         {
             bloonTimePerRound = 240;
+        }
+        else
+        {
+            bloonTimePerRound = 100000000000000;
         }
         bloonTimeRemaining = bloonTimePerRound;
     }

@@ -145,7 +145,13 @@ public class MultiplayerTests
     [Fact]
     public void TheGameStartsAfterThe30SecondCountdownNotBefore()
     {
-        string shown = Game.Start(Game.MonkeyMatch, "show", "wait 10", "show");
+        // a single-player game won first, so its end must not carry over into the match
+        Game.Start(Game.Hedge);
+        foreach (Transform t in Game.Find("Towers").transform) Object.Destroy(t.gameObject);
+        RoundController.RoundCounter = 20;
+        Assert.Contains("EndText: You Won!", Game.Then("hold W 3", "show", "click UIController.ReturnToMenu"));
+        string shown = Game.Then(Game.MonkeyMatch.Skip(1).Concat(new[] { "show", "wait 10", "show" }).ToArray());
+        Assert.False(Shown("EndCanvas"));
         Assert.Contains("MultiplayerRoundTimer: 30", shown);
         Assert.Contains("MultiplayerRoundTimer: 20", shown);
         Assert.Contains("MultiplayerRoundDescription: Game starts in:", shown);
@@ -207,6 +213,14 @@ public class MultiplayerTests
         Game.Then("wait 1.1");
         Assert.Equal(lives - 1, PlayerHealth.PlayerLives);
         Assert.True(GameObject.Find("Player").transform.position.z < 0.5f);
+
+        // back to the menu and into a match on Level2: no time limit there
+        Game.Then("click PauseMenu.ReturnToMenu", "wait 0.2");
+        Game.Then(Game.BloonMatch.Skip(1).Select(c => c.Replace("r1", "r2")).ToArray());
+        Game.Then("remote rpc Player StartTheGame", "hold W 1");
+        lives = PlayerHealth.PlayerLives;
+        Game.Then("wait 240");
+        Assert.Equal(lives, PlayerHealth.PlayerLives);
     }
 
     [Fact]
