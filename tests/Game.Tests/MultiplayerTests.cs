@@ -146,8 +146,7 @@ public class MultiplayerTests
     public void TheGameStartsAfterThe30SecondCountdownNotBefore()
     {
         // a single-player game won first, so its end must not carry over into the match
-        Game.Start(Game.Hedge);
-        foreach (Transform t in Game.Find("Towers").transform) Object.Destroy(t.gameObject);
+        SinglePlayerTests.QuietLevel();
         RoundController.RoundCounter = 20;
         Assert.Contains("EndText: You Won!", Game.Then("hold W 3", "show", "click UIController.ReturnToMenu"));
         string shown = Game.Then(Game.MonkeyMatch.Skip(1).Concat(new[] { "show", "wait 10", "show" }).ToArray());

@@ -7,7 +7,7 @@ public class SinglePlayerTests
     static GameObject Player => Game.Find("Player");
 
     /// <summary>Easy Level2 with the round's own tower taken away and a sturdy bloon.</summary>
-    static void QuietLevel(params string[] then) => QuietLevelOn(Game.Hedge, then);
+    internal static void QuietLevel(params string[] then) => QuietLevelOn(Game.Hedge, then);
 
     static string[] HedgeOn(string mode) =>
         new[] { Game.ToLevelSelect[0], Game.ToLevelSelect[1], "click LevelSelect.SelectedHedge", "click GameModeSelect." + mode };
