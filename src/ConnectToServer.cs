@@ -50,7 +50,7 @@ public class ConnectToServer : MonoBehaviourPunCallbacks
     }
     public void OnClickConnect()
     {
-        PhotonNetwork.NickName = "Nickname";
+        PhotonNetwork.NickName = usernameInput.text;
         buttonText.text = "Connecting...";
         SingleOrMultiSelect.SingleOrMulti = "Multiplayer";
         PhotonNetwork.AutomaticallySyncScene = true;

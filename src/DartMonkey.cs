@@ -24,6 +24,13 @@ public class DartMonkey : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
+		if (balloon == null)
+		{
+			// Not spawned yet, or gone with its player: look again, and hold fire while there is none.
+			balloon = GameObject.Find("balloon");
+			GetComponent<Animator>().SetBool("isShooting", false);
+			if (balloon == null) return;
+		}
 		Vector3 balloonMotion = ((balloon.transform.position - Vector3.Lerp(balloon.transform.position, previousPosition, 0.5f)) / Time.deltaTime);
 		bloonPrediction = balloon.transform.position + balloonMotion;
 		previousPosition = balloon.transform.position;
@@ -34,7 +41,7 @@ public class DartMonkey : MonoBehaviour
 
 	void Shoot()
 	{
-		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		if (Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
 			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
 			newDart.x = 0;

@@ -28,11 +28,17 @@ public class GlueGunner : MonoBehaviour
 	// Update is called once per frame
 	void Update()
     {
+		if (balloon == null)
+		{
+			// Not spawned yet, or gone with its player: look again, and hold fire while there is none.
+			balloon = GameObject.Find("balloon");
+			if (balloon == null) return;
+		}
 		Vector3 balloonMotion = ((balloon.transform.position - previousPosition) / Time.deltaTime);
 		bloonPrediction = balloon.transform.position + balloonMotion;
 		previousPosition = balloon.transform.position;
 
-		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		if (Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
 			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
 			newDart.x = 0;
@@ -51,7 +57,7 @@ public class GlueGunner : MonoBehaviour
 	}
 	public void ShootGlue()
 	{
-		if (Vector3.Distance(transform.position, balloon.transform.position) < 20)
+		if (balloon != null && Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
 			GameObject newDart = Instantiate(projectile, firePoint) as GameObject;
 			newDart.transform.SetParent(null);

@@ -20,6 +20,13 @@ public class Lv2DartMonkey : MonoBehaviour
 
     void Update()
     {
+        if (balloon == null)
+        {
+            // Not spawned yet, or gone with its player: look again, and hold fire while there is none.
+            balloon = GameObject.Find("balloon");
+            GetComponent<Animator>().SetBool("isShooting", false);
+            if (balloon == null) return;
+        }
         Vector3 velocity = (balloon.transform.position - Vector3.Lerp(balloon.transform.position, previousPosition, 0.5f)) / Time.deltaTime;
         bloonPrediction = balloon.transform.position + velocity;
         previousPosition = balloon.transform.position;
@@ -28,7 +35,7 @@ public class Lv2DartMonkey : MonoBehaviour
     }
     void Shoot()
     {
-        if(Vector3.Distance(transform.position, balloon.transform.position) < 20)
+        if(Vector3.Distance(transform.position, balloon.transform.position) < range)
         {
             Quaternion wanted = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
             wanted.x = 0;

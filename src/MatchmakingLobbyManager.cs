@@ -144,6 +144,14 @@ public class MatchmakingLobbyManager : MonoBehaviourPunCallbacks
         PhotonNetwork.JoinRoom(roomNameInput.text);
     }
 
+    /// <summary>
+    /// In the room, whether created or joined, so the private search and its retries stop.
+    /// </summary>
+    public override void OnJoinedRoom()
+    {
+        isSearchingForPrivateMatch = false;
+    }
+
     public void CancelPrivateMatch()
     {
         isSearchingForPrivateMatch = false;

@@ -142,6 +142,7 @@ public class RoundController : MonoBehaviour
                 int randomCountertowerSpawnType2 = Mathf.RoundToInt(UnityEngine.Random.Range(0, 2)); // 0 or 1
                 GameObject[] SpawnPoints = GameObject.FindGameObjectsWithTag("ConsumableSpawnPoint");
                 GameObject randomCounterspawn = SpawnPoints[UnityEngine.Random.Range(0, SpawnPoints.Length)];
+                randomCounterspawn.SetActive(false); // Destroy waits for the frame's end; hidden now, it is not picked again
 
                 if (randomCountertowerSpawnType2 == 1)
                 {
@@ -238,7 +239,7 @@ public class RoundController : MonoBehaviour
                             break;
                     }
                 }
-                if (RoundCounter > 10 && RoundCounter < 30)
+                if (RoundCounter >= 10 && RoundCounter < 30)
                 {
                     switch (randomCountertowerSpawnType)
                     {

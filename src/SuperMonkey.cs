@@ -22,6 +22,13 @@ public class SuperMonkey : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (balloon == null)
+        {
+            // Not spawned yet, or gone with its player: look again, and hold fire while there is none.
+            balloon = GameObject.Find("balloon");
+            GetComponent<Animator>().SetBool("isShooting", false);
+            if (balloon == null) return;
+        }
         Vector3 speed = (balloon.transform.position - Vector3.Lerp(balloon.transform.position, previousPosition, 0.75f)) / Time.deltaTime;
         bloonPrediction = balloon.transform.position + speed;
         previousPosition = balloon.transform.position;
@@ -31,7 +38,7 @@ public class SuperMonkey : MonoBehaviour
     void Shoot()
     {
         float distanceToBalloon = Vector3.Distance(this.transform.position, balloon.transform.position);
-        if (distanceToBalloon < 30)
+        if (distanceToBalloon < range)
         {
             Quaternion lookRotation = Quaternion.LookRotation((bloonPrediction - this.transform.position).normalized);
             lookRotation.x = 0;

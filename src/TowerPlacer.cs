@@ -221,7 +221,7 @@ public class TowerPlacer : MonoBehaviour
                     {
                         if (Input.GetKeyDown(KeyCode.R))
                         {
-                            if (Engineer2.GetComponent<TowerCost>().Cost < UpgradeShop.dollars)
+                            if (Engineer2.GetComponent<TowerCost>().Cost <= UpgradeShop.dollars)
                             {
                                 InstantiateTower(Engineer2, closestTower.transform.position, Quaternion.identity);
                                 RemoveTower(closestTower, false);
@@ -239,7 +239,7 @@ public class TowerPlacer : MonoBehaviour
                     {
                         if (Input.GetKeyDown(KeyCode.R))
                         {
-                            if (Ace2.GetComponent<TowerCost>().Cost < UpgradeShop.dollars)
+                            if (Ace2.GetComponent<TowerCost>().Cost <= UpgradeShop.dollars)
                             {
                                 InstantiateTower(Ace2, closestTower.transform.position, Quaternion.identity);
                                 RemoveTower(closestTower, false);
@@ -492,13 +492,13 @@ public class TowerPlacer : MonoBehaviour
     {
         foreach (Renderer render in tempObject.GetComponentsInChildren<Renderer>())
         {
-            Material[] newMats = new Material[render.materials.Length];
+            Material[] newMats = new Material[render.sharedMaterials.Length];
             //Adjust so each material is the correct colour
-            for (int i = 0; i < render.materials.Length; i++)
+            for (int i = 0; i < render.sharedMaterials.Length; i++)
             {
                 newMats[i] = newMat;
             }
-            render.materials = newMats;
+            render.sharedMaterials = newMats;
         }
     }
 
@@ -551,7 +551,11 @@ public class TowerPlacer : MonoBehaviour
         //if we are not in a room, singleplayer, place the tower but instantiate the children too, so rotating and assorted parts work
         if (PhotonNetwork.CurrentRoom == null)
         {
-            
+            if (UpgradeShop.dollars < tower.GetComponent<TowerCost>().Cost)
+            {
+                return this.gameObject;
+            }
+            UpgradeShop.dollars -= tower.GetComponent<TowerCost>().Cost;
             GameObject towerInstantiated = Instantiate(tower, towerPosition, towerRotation); //this means child objects get instantiated too
             towerInstantiated.SetActive(true);
             if (towerInstantiated.name != "RoadSpikes(Clone)" && towerInstantiated.name != "MonkeyGlue(Clone)")

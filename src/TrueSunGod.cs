@@ -27,6 +27,8 @@ public class TrueSunGod : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Paused (time scale 0): there is no motion to measure, and dividing by zero would spoil the aim.
+        if (Time.deltaTime == 0) return;
         Quaternion lookRotation = Quaternion.LookRotation((bloonPrediction - this.transform.position).normalized);
         lookRotation.x = 0;
         lookRotation.z = 0;

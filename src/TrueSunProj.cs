@@ -70,7 +70,7 @@ public class TrueSunProj : MonoBehaviour
                         }
                     }
 
-                    if (collider.name == "moab" || collider.name == "bfb")
+                    if (collider.name == "moab" || collider.name == "bfb" || collider.name == "zomg")
                     {
                         if (PlayerHealth.FortificationHealth > 0)
                         {

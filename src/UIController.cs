@@ -26,8 +26,8 @@ public class UIController : MonoBehaviour
         EndMenu.SetActive(false);
         IceOverlay = GameObject.Find("IceOverlay");
         GlueOverlay = GameObject.Find("GlueOverlay");
-        fadeInColor = new Color(255, 255, 255, 255);
-        fadeOutColor = new Color(255, 255, 255, 0);
+        fadeInColor = new Color(1, 1, 1, 1);
+        fadeOutColor = new Color(1, 1, 1, 0);
         BloonTimeRemaining = GameObject.Find("BloonTimeRemaining");
         BloonTimeRemainingText = GameObject.Find("BloonTimeRemainingText");
     }

@@ -28,7 +28,8 @@ public class UpgradeShop : MonoBehaviour
     public  GameObject          RegrowAmpButtonText;
     public  GameObject          EMPButtonText;
     /// <summary>
-    /// Money the player holds; every purchase method checks it before changing anything.
+    /// Money the player holds; every purchase method checks it against the shown price and pays
+    /// that price from it before changing anything.
     /// </summary>
     public  static float        dollars;
 
@@ -144,6 +145,7 @@ public class UpgradeShop : MonoBehaviour
     {
         if (UpgradeShop.dollars >= UpgradeShop.HealthUpgradeCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.HealthUpgradeCost;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // Max and current health both rise by 1, so the point counts right away and does not
             // only raise the cap.
@@ -154,8 +156,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void UpgradeSpeed()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.SpeedUpgradeCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.SpeedUpgradeCost;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // The current increment goes onto both the cap and the current speed, so the gain
             // takes effect immediately.
@@ -173,8 +176,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void UpgradeRegrow()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.RegrowUpgradeCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.RegrowUpgradeCost;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // Each purchase raises regrow by one whole point per second.
             PlayerHealth.RegrowRatePerSec += 1; ;
@@ -183,8 +187,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void UpgradeMOAB()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.MOABHealthUpgradeCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.MOABHealthUpgradeCost;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // Current and max MOAB health rise together by 25, so the new amount is usable at
             // once.
@@ -195,8 +200,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void BuySpeedConsumable()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.SuperSpeedConsumableCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.SuperSpeedConsumableCost;
             // Setting the flag switches the readout from "Not Purchased" to the multiplier.
             BloonAbilityController.speedBoostPurchased = true;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
@@ -209,8 +215,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void BuyRegrowAmpConsumable()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.RegrowAmpConsumableCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.RegrowAmpConsumableCost;
             BloonAbilityController.regenAmpPurchased = true;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             BloonAbilityController.regenBoostMultiplier += UpgradeShop.RegrowAmpUpgrade;
@@ -222,8 +229,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void BuyFortificationConsumable()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.FortificationConsumableCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.FortificationConsumableCost;
             BloonAbilityController.fortificationPurchased = true;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // This follows the same 60% rule as the regrow amp, with its own increment and flag.
@@ -234,8 +242,9 @@ public class UpgradeShop : MonoBehaviour
 
     public void BuyEMPConsumable()
     {
-        if (UpgradeShop.dollars >= 1.0f)
+        if (UpgradeShop.dollars >= UpgradeShop.EMPConsumableCost)
         {
+            UpgradeShop.dollars -= UpgradeShop.EMPConsumableCost;
             BloonAbilityController.empPurchased = true;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
 

@@ -419,8 +419,8 @@ public static class Scenes
             Shooter<IceMonkey>(ice, null, 2).IceWave = Obj("IceWave", ice, 0, 1, 0).AddComponent<ParticleSystem>();
             if (tag == "SlowingObject") ice.AddComponent<ArcticWind>();
         }
-        Shooter<SuperMonkey>(Anim(Tower("SuperMonkey", 2400, "Lv1Tower"), "isShooting", "ShootDart", 0.5f), plasma);
-        Shooter<SuperMonkey>(Anim(Tower("SuperMonkeyLv2", 3000), "isShooting", "ShootDart", 0.25f), plasma);
+        Shooter<SuperMonkey>(Anim(Tower("SuperMonkey", 2400, "Lv1Tower"), "isShooting", "ShootDart", 0.5f), plasma).range = 30;
+        Shooter<SuperMonkey>(Anim(Tower("SuperMonkeyLv2", 3000), "isShooting", "ShootDart", 0.25f), plasma).range = 30;
         foreach (var (name, cost, tag, points) in new[] { ("Ace", 300, "Lv1Tower", 8), ("AceLv2", 500, null, 16) })
         {
             var ace = Tower(name, cost, tag);

@@ -131,7 +131,7 @@ namespace UnityEngine
         bool isEnabled = true;
         Material[] mats = new Material[0];
         public bool enabled { get => isEnabled; set => isEnabled = value; }
-        public Material[] materials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
+        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
         public Material material
         {
             get => mats.Length > 0 ? mats[0] : null;

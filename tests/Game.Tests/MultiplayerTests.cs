@@ -54,10 +54,9 @@ public class MultiplayerTests
         Assert.True(Shown("SearchingForPrivateMatchPlayerText"));
         var lobby = Object.FindObjectOfType<MatchmakingLobbyManager>();
         float first = lobby.lastAttemptedJoin;
-        Game.Then("wait 2.9");
+        // in its own room the search is over: no join is retried there
+        Assert.DoesNotContain("Error", Game.Then("wait 3.2"));
         Assert.Equal(first, lobby.lastAttemptedJoin);
-        Game.Then("wait 0.2");
-        Assert.InRange(lobby.lastAttemptedJoin - first, 3f, 3.2f);
 
         Game.Then("click MatchmakingLobbyManager.CancelPrivateMatch", "wait 0.1");
         Assert.Null(PhotonNetwork.CurrentRoom);
@@ -66,6 +65,20 @@ public class MultiplayerTests
         Assert.False(Shown("CancelPrivateMatchButton"));
         Assert.Contains("scene: SingleOrMulti", Game.Then("click MatchmakingLobbyManager.GoBack", "wait 0.1", "show"));
         Reconnects();
+
+        // the name is taken by a full room: the join is retried every 3 s until it goes through
+        Game.Start(Lobby);
+        PhotonRemote.CreateRoom("r2", false, 1);
+        Game.Then("type RoomNameInput r2", "click MatchmakingLobbyManager.CreateOrJoinPrivateRoom");
+        Assert.Null(PhotonNetwork.CurrentRoom);
+        lobby = Object.FindObjectOfType<MatchmakingLobbyManager>();
+        first = lobby.lastAttemptedJoin;
+        Game.Then("wait 2.8", "remote leave", "remote room r2 hidden");
+        Assert.Equal(first, lobby.lastAttemptedJoin);
+        Game.Then("wait 0.2");
+        Assert.InRange(lobby.lastAttemptedJoin - first, 3f, 3.2f);
+        Assert.Equal("r2", PhotonNetwork.CurrentRoom.Name);
+        Assert.False(lobby.isSearchingForPrivateMatch);
     }
 
     [Fact]

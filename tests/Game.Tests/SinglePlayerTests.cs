@@ -6,7 +6,7 @@ public class SinglePlayerTests
 {
     static GameObject Player => Game.Find("Player");
 
-    /// <summary>Easy Level2 with the round's own tower taken away and a sturdy bloon.</summary>
+    /// <summary>Easy Level2 with the round's own tower taken away and a sturdy, rich bloon.</summary>
     internal static void QuietLevel(params string[] then) => QuietLevelOn(Game.Hedge, then);
 
     static string[] HedgeOn(string mode) =>
@@ -17,6 +17,7 @@ public class SinglePlayerTests
         Game.Start(start);
         foreach (Transform t in Game.Find("Towers").transform) Object.Destroy(t.gameObject);
         PlayerHealth.PlayerMaxHealth = PlayerHealth.Health = 100;
+        UpgradeShop.dollars = 100000;
         Game.Then("wait 0.1");
         Game.Then(then);
     }
@@ -71,6 +72,23 @@ public class SinglePlayerTests
         Assert.Contains("RoundCountText: 2", shown);
         Assert.Contains("DollarsText: $750", shown);
         Assert.True(Player.transform.position.z < 15f);
+
+        // round 10 places a tower on the spawn point it takes (the other half of rounds upgrade one)
+        QuietLevel();
+        for (int i = 0; ; i++)
+        {
+            foreach (Transform t in Game.Find("Towers").transform) Object.Destroy(t.gameObject);
+            RoundController.RoundCounter = 9;
+            int points = GameObject.FindGameObjectsWithTag("SpawnPoint").Length;
+            Player.transform.position = new Vector3(0, 0, 17);
+            Game.Then("hold W 1");
+            Assert.Equal(10, RoundController.RoundCounter);
+            if (GameObject.FindGameObjectsWithTag("SpawnPoint").Length < points || i == 20)
+            {
+                Assert.NotEqual(0, Game.Find("Towers").transform.childCount);
+                break;
+            }
+        }
     }
 
     [Theory]
@@ -128,6 +146,21 @@ public class SinglePlayerTests
         Game.Place(tower, at + new Vector3(tower == "RoadSpikes" ? 0 : tower == "Ace" ? 10 : 6, 0, 0));
         Game.Then("wait 8");
         Assert.True(PlayerHealth.Health < 100, tower + " left health at " + PlayerHealth.Health);
+    }
+
+    [Fact]
+    public void TheSunGodHitsAZomgAndKeepsItsAimThroughThePausedShop()
+    {
+        QuietLevel("hold W 1");
+        PlayerHealth.MOABHealth = PlayerHealth.MOABMaxHealth = 300;
+        var god = Game.Place("SunGod", Player.transform.position + new Vector3(6, 0, 0));
+        Game.Then("wait 2");
+        Assert.True(Game.Find("zomg").activeInHierarchy);
+        Assert.True(PlayerHealth.MOABHealth < 300, "the zomg's health stayed at " + PlayerHealth.MOABHealth);
+
+        float aim = god.transform.eulerAngles.y;
+        Game.Then("key E", "wait 0.2", "key E", "wait 0.1");
+        Assert.InRange(god.transform.eulerAngles.y, aim - 1, aim + 1);
     }
 
     [Fact]
@@ -232,7 +265,9 @@ public class SinglePlayerTests
     [Fact]
     public void ShopOpensWithEAndUpgradesTheBloon()
     {
-        var shown = Game.Start(Game.Hedge, "key E", "click UpgradeShop.UpgradeHealth", "click UpgradeShop.UpgradeSpeed",
+        Game.Start(Game.Hedge);
+        UpgradeShop.dollars = 100000;
+        var shown = Game.Then("key E", "click UpgradeShop.UpgradeHealth", "click UpgradeShop.UpgradeSpeed",
             "click UpgradeShop.BuySpeedConsumable", "click UpgradeShop.BuyRegrowAmpConsumable", "show");
         Assert.Contains("HealthStatDescription: 3", shown);
         Assert.Contains("SpeedStatDescription: 8.50", shown);
@@ -255,6 +290,18 @@ public class SinglePlayerTests
         UpgradeShop.SpeedUpgradeAmount = 1;
         Game.Then("key E", "click UpgradeShop.UpgradeSpeed");
         Assert.Equal(0.9f, UpgradeShop.SpeedUpgradeAmount, 3);
+
+        // each purchase is refused below its shown price and pays that price
+        foreach (var (buy, price) in new[] { ("UpgradeHealth", 100f), ("UpgradeSpeed", 100f), ("UpgradeRegrow", 100f), ("UpgradeMOAB", 2000f),
+            ("BuySpeedConsumable", 2000f), ("BuyRegrowAmpConsumable", 2000f), ("BuyFortificationConsumable", 2000f), ("BuyEMPConsumable", 2000f) })
+        {
+            UpgradeShop.dollars = price - 1;
+            string before = Game.Then("wait 0.1", "show") + BloonAbilityController.empPurchased;
+            Assert.Equal(before, Game.Then("click UpgradeShop." + buy, "show") + BloonAbilityController.empPurchased);
+            UpgradeShop.dollars = price;
+            Game.Then("click UpgradeShop." + buy);
+            Assert.Equal(0f, UpgradeShop.dollars);
+        }
     }
 
     [Fact]
@@ -293,12 +340,12 @@ public class SinglePlayerTests
         QuietLevel();
         PlayerMove.isPlayerFrozen = true;
         Game.Then("wait 0.5");
-        Assert.True(Game.Find("IceOverlay").GetComponent<Image>().color.a > 200);
+        Assert.True(Game.Find("IceOverlay").GetComponent<Image>().color.a > 0.9f);
         PlayerMove.isPlayerFrozen = false;
         PlayerMove.playerSlowedTimeRemaining = 3;
         Game.Then("wait 0.5");
-        Assert.True(Game.Find("IceOverlay").GetComponent<Image>().color.a < 10);
-        Assert.True(Game.Find("GlueOverlay").GetComponent<Image>().color.a > 200);
+        Assert.True(Game.Find("IceOverlay").GetComponent<Image>().color.a < 0.1f);
+        Assert.True(Game.Find("GlueOverlay").GetComponent<Image>().color.a > 0.9f);
     }
 
     [Fact]

@@ -39,7 +39,9 @@ public class SmallPartTests
     public void PropellerSpinsMoabTurnsToTheCameraAndTheSunIsShared()
     {
         Shader.SetGlobalVector("_SunDirection", new Vector4(0, 0, 0, 0));
-        Game.Start(Game.Hedge, "key E", "click UpgradeShop.UpgradeMOAB", "key E"); // round 1's tower is an Ace
+        Game.Start(Game.Hedge); // round 1's tower is an Ace
+        UpgradeShop.dollars = 2000;
+        Game.Then("key E", "click UpgradeShop.UpgradeMOAB", "key E");
         var light = Game.Find("Directional Light").transform.forward;
         var sun = Shader.GetGlobalVector("_SunDirection");
         Assert.Equal(new[] { light.x, light.y, light.z }, new[] { sun.x, sun.y, sun.z });
