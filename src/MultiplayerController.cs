@@ -31,8 +31,8 @@ public class MultiplayerController : MonoBehaviourPunCallbacks
         inFreePlay = false;
         if (PhotonNetwork.CurrentRoom != null)
         {
-            Transform transform = GameObject.Find("StartPoint").transform;
-            Transform transform2 = GameObject.Find("EndPoint").transform;
+            Transform startPoint = GameObject.Find("StartPoint").transform;
+            Transform endPoint = GameObject.Find("EndPoint").transform;
 
             // The round controller on EndPoint is turned off in a room, since
             // MultiplayerRoundController runs the rounds there instead.
@@ -42,11 +42,11 @@ public class MultiplayerController : MonoBehaviourPunCallbacks
 
             if (PhotonNetwork.IsMasterClient)
             {
-                PhotonNetwork.Instantiate(playerPrefabs[0].name, transform2.position, Quaternion.identity, 0);
+                PhotonNetwork.Instantiate(playerPrefabs[0].name, endPoint.position, Quaternion.identity, 0);
             }
             else
             {
-                PhotonNetwork.Instantiate(playerPrefabs[1].name, transform.position, Quaternion.identity, 0);
+                PhotonNetwork.Instantiate(playerPrefabs[1].name, startPoint.position, Quaternion.identity, 0);
 
             }
         }
