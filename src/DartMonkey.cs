@@ -43,10 +43,10 @@ public class DartMonkey : MonoBehaviour
 	{
 		if (Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
-			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
-			newDart.x = 0;
-			newDart.z = 0;
-			transform.rotation = Quaternion.Slerp(this.transform.rotation, newDart, Time.deltaTime * RotationSpeed);
+			Quaternion lookRotation = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
+			lookRotation.x = 0;
+			lookRotation.z = 0;
+			transform.rotation = Quaternion.Slerp(this.transform.rotation, lookRotation, Time.deltaTime * RotationSpeed);
 			GetComponent<Animator>().SetBool("isShooting", true);
 		}
 	}

@@ -40,10 +40,10 @@ public class GlueGunner : MonoBehaviour
 
 		if (Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
-			Quaternion newDart = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
-			newDart.x = 0;
-			newDart.z = 0;
-			transform.rotation = Quaternion.Slerp(this.transform.rotation, newDart, Time.deltaTime * RotationSpeed);
+			Quaternion lookRotation = Quaternion.LookRotation((bloonPrediction - transform.position).normalized);
+			lookRotation.x = 0;
+			lookRotation.z = 0;
+			transform.rotation = Quaternion.Slerp(this.transform.rotation, lookRotation, Time.deltaTime * RotationSpeed);
 		}
 	}
 
@@ -59,9 +59,9 @@ public class GlueGunner : MonoBehaviour
 	{
 		if (balloon != null && Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
-			GameObject newDart = Instantiate(projectile, firePoint) as GameObject;
-			newDart.transform.SetParent(null);
-			newDart.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
+			GameObject newGlue = Instantiate(projectile, firePoint) as GameObject;
+			newGlue.transform.SetParent(null);
+			newGlue.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
 		}
     }
 }

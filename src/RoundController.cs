@@ -139,20 +139,20 @@ public class RoundController : MonoBehaviour
 
             for (int c = 0; c < consumableCount; c++)
             {
-                int randomCountertowerSpawnType2 = Mathf.RoundToInt(UnityEngine.Random.Range(0, 2)); // 0 or 1
+                int consumableType = Mathf.RoundToInt(UnityEngine.Random.Range(0, 2)); // 0 or 1
                 GameObject[] SpawnPoints = GameObject.FindGameObjectsWithTag("ConsumableSpawnPoint");
-                GameObject randomCounterspawn = SpawnPoints[UnityEngine.Random.Range(0, SpawnPoints.Length)];
-                randomCounterspawn.SetActive(false); // Destroy waits for the frame's end; hidden now, it is not picked again
+                GameObject consumableSpawn = SpawnPoints[UnityEngine.Random.Range(0, SpawnPoints.Length)];
+                consumableSpawn.SetActive(false); // Destroy waits for the frame's end; hidden now, it is not picked again
 
-                if (randomCountertowerSpawnType2 == 1)
+                if (consumableType == 1)
                 {
-                    Instantiate(RoadSpikes, randomCounterspawn.transform.position, Quaternion.identity);
-                    Destroy(randomCounterspawn);
+                    Instantiate(RoadSpikes, consumableSpawn.transform.position, Quaternion.identity);
+                    Destroy(consumableSpawn);
                 }
-                if (randomCountertowerSpawnType2 == 0) //glue
+                if (consumableType == 0) //glue
                 {
-                    Instantiate(MonkeyGlue, randomCounterspawn.transform.position, Quaternion.identity);
-                    Destroy(randomCounterspawn);
+                    Instantiate(MonkeyGlue, consumableSpawn.transform.position, Quaternion.identity);
+                    Destroy(consumableSpawn);
                 }
             }
         }
@@ -161,45 +161,45 @@ public class RoundController : MonoBehaviour
         {//igrone due to other objects interfereing
             if (randomCounterUpgradeChance == 1 && RoundCounter > 5)
             {
-                GameObject[] spawnPoints2 = GameObject.FindGameObjectsWithTag("Lv1Tower");
-                GameObject spawn2 = spawnPoints2[UnityEngine.Random.Range(0, spawnPoints2.Length)];
-                Debug.Log(spawn2);
+                GameObject[] lv1Towers = GameObject.FindGameObjectsWithTag("Lv1Tower");
+                GameObject towerToUpgrade = lv1Towers[UnityEngine.Random.Range(0, lv1Towers.Length)];
+                Debug.Log(towerToUpgrade);
 
-                if (spawn2 != null)
+                if (towerToUpgrade != null)
                 {
-                    switch (spawn2.name)
+                    switch (towerToUpgrade.name)
                     {
                         case "DartMonkey(Clone)":
-                            Instantiate(DartMonkey2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(DartMonkey2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "BombShooter(Clone)":
-                            Instantiate(BombShooter2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(BombShooter2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "TackShooter(Clone)":
-                            Instantiate(TackShooter2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(TackShooter2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "SuperMonkey(Clone)":
-                            Instantiate(SuperMonkey2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(SuperMonkey2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "IceMonkey(Clone)":
-                            Instantiate(IceMonkey2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(IceMonkey2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "Ace(Clone)":
-                            Instantiate(Ace2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(Ace2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "GlueGunner(Clone)":
-                            Instantiate(GlueGunner2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(GlueGunner2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                         case "Engineer(Clone)":
-                            Instantiate(Engineer2, spawn2.transform.position, spawn2.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
-                            Destroy(spawn2);
+                            Instantiate(Engineer2, towerToUpgrade.transform.position, towerToUpgrade.transform.rotation).transform.SetParent(GameObject.Find("Towers").transform);
+                            Destroy(towerToUpgrade);
                             break;
                     }
                 }

@@ -67,8 +67,8 @@ public class SentrySpawner : MonoBehaviour
     {
         foreach (Transform thisMonkeyBoundary in GameObject.Find("MonkeyBoundaries").transform)
         {
-            Bounds thisBoundsTowers = thisMonkeyBoundary.gameObject.GetComponent<Collider>().bounds;
-            if (thisBoundsTowers.Contains(location))
+            Bounds thisBoundsMonkeyBoundary = thisMonkeyBoundary.gameObject.GetComponent<Collider>().bounds;
+            if (thisBoundsMonkeyBoundary.Contains(location))
             {
                 return false;
             }
