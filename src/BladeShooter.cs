@@ -44,7 +44,7 @@ public class BladeShooter : MonoBehaviour
 		{
 			if (count > 0)
 			{
-				GameObject newDart = Instantiate(projectile, child.position, Quaternion.Euler(0, 0, 90)) as GameObject;
+				GameObject newDart = Instantiate(projectile, child.position, Quaternion.Euler(0, 0, 90));
 				newDart.transform.SetParent(null);
 				newDart.GetComponent<Rigidbody>().velocity = -(fireOrigin.transform.position - child.position).normalized * projectileSpeed;
 			}

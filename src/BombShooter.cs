@@ -59,7 +59,7 @@ public class BombShooter : MonoBehaviour
 	{
 		if (balloon != null && Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
-			GameObject newBomb = Instantiate(projectile, firePoint) as GameObject;
+			GameObject newBomb = Instantiate(projectile, firePoint);
 			newBomb.transform.SetParent(null);
 			newBomb.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
 		}

@@ -57,7 +57,7 @@ public class ClusterBomb : MonoBehaviour
 
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject newBomb = Instantiate(smolBomb, transform.position, Quaternion.identity) as GameObject;
+			GameObject newBomb = Instantiate(smolBomb, transform.position, Quaternion.identity);
 			Vector3 newVelocity = new Vector3(Random.Range(-10f, 10f), 0, Random.Range(-10f, 10f));
 
 			newBomb.GetComponent<Rigidbody>().velocity = (Vector3.up + newVelocity).normalized * 30f;
@@ -103,7 +103,7 @@ public class ClusterBomb : MonoBehaviour
 
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject newBomb = Instantiate(smolBomb, transform.position, Quaternion.identity) as GameObject;
+			GameObject newBomb = Instantiate(smolBomb, transform.position, Quaternion.identity);
 			Vector3 newVelocity = new Vector3(Random.Range(-10f, 10f), 0, Random.Range(-10f, 10f));
 
 			newBomb.GetComponent<Rigidbody>().velocity = (Vector3.up + newVelocity).normalized * 30f;

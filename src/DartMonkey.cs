@@ -53,7 +53,7 @@ public class DartMonkey : MonoBehaviour
 
 	void ShootDart()
 	{
-		GameObject newDart = Instantiate(projectile, firePoint) as GameObject;
+		GameObject newDart = Instantiate(projectile, firePoint);
 		newDart.transform.SetParent(null);
 		newDart.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
 	}

@@ -59,7 +59,7 @@ public class GlueGunner : MonoBehaviour
 	{
 		if (balloon != null && Vector3.Distance(transform.position, balloon.transform.position) < range)
 		{
-			GameObject newGlue = Instantiate(projectile, firePoint) as GameObject;
+			GameObject newGlue = Instantiate(projectile, firePoint);
 			newGlue.transform.SetParent(null);
 			newGlue.GetComponent<Rigidbody>().velocity = (bloonPrediction - firePoint.position).normalized * projectileSpeed;
 		}

@@ -48,7 +48,7 @@ public class PlayerHealth : MonoBehaviour
 
     void Update()
     {
-        if (SingleOrMultiSelect.SingleOrMulti == "Singleplayer" || (GameObject.Find("Player").GetComponent<PhotonView>()).IsMine)
+        if (SingleOrMultiSelect.SingleOrMulti == "Singleplayer" || GameObject.Find("Player").GetComponent<PhotonView>().IsMine)
         {
             CheckIsPlayerGlued();
 
@@ -87,7 +87,7 @@ public class PlayerHealth : MonoBehaviour
                 float effectiveRegrowRate = RegrowRatePerSec;
 
                 // Check if a speed boost is active and adjust the effective regrow rate accordingly
-                if (base.GetComponent<BloonAbilityController>().isRegenBoostActive)
+                if (GetComponent<BloonAbilityController>().isRegenBoostActive)
                 {
                     effectiveRegrowRate *= BloonAbilityController.regenBoostMultiplier;
                 }
@@ -521,9 +521,9 @@ public class PlayerHealth : MonoBehaviour
             BloonAbilityController.regenAmpUsedThisRound = false;
             BloonAbilityController.fortificationUsedThisRound = false;
             BloonAbilityController.empUsedThisRound = false;
-            base.GetComponent<CharacterController>().enabled = false;
-            base.GetComponent<CharacterController>().transform.position = GameObject.Find("StartPoint").transform.position;
-            base.GetComponent<CharacterController>().enabled = true;
+            GetComponent<CharacterController>().enabled = false;
+            GetComponent<CharacterController>().transform.position = GameObject.Find("StartPoint").transform.position;
+            GetComponent<CharacterController>().enabled = true;
             GameObject.Find("3rdPersonCm").transform.position = GameObject.Find("StartPoint").transform.position;
             // Additional logic for when the player dies
             PlayerHealth.playerCorrosiveTimeRemaining = 0;

@@ -37,8 +37,8 @@ public class SentrySpawner : MonoBehaviour
             while (!successfullySpawnedSentry && Sentries.Count < SentryLimit && spawnAttempts < 30f)
             {
                 spawnAttempts++;
-                zRandomLocation = (float)Random.Range(-sentrySpawnRange, sentrySpawnRange);
-                xRandomLocation = (float)Random.Range(-sentrySpawnRange, sentrySpawnRange);
+                zRandomLocation = Random.Range(-sentrySpawnRange, sentrySpawnRange);
+                xRandomLocation = Random.Range(-sentrySpawnRange, sentrySpawnRange);
                 Vector3 SentryPosition = new Vector3(transform.position.x + xRandomLocation, transform.position.y + 0.5f, transform.position.z + zRandomLocation);
 
                 if (checkIfSentryLocationGood(SentryPosition))

@@ -181,7 +181,7 @@ public class UpgradeShop : MonoBehaviour
             UpgradeShop.dollars -= UpgradeShop.RegrowUpgradeCost;
             GameObject.Find("Button Press").GetComponent<AudioSource>().Play();
             // Each purchase raises regrow by one whole point per second.
-            PlayerHealth.RegrowRatePerSec += 1; ;
+            PlayerHealth.RegrowRatePerSec += 1;
         }
     }
 
