@@ -125,12 +125,9 @@ public class MonkeyUIController : MonoBehaviour
 
     private string CleanString(string stringToClean)
     {
-        string searchString = "(Clone)";
-        string searchString2 = "Lv2";
-        string searchString3 = "Effigy";
-        stringToClean = stringToClean.Replace(searchString, "");
-        stringToClean = stringToClean.Replace(searchString2, " (Level 2)");
-        stringToClean = stringToClean.Replace(searchString3, "");
+        stringToClean = stringToClean.Replace("(Clone)", "");
+        stringToClean = stringToClean.Replace("Lv2", " (Level 2)");
+        stringToClean = stringToClean.Replace("Effigy", "");
 
         return stringToClean;
     }

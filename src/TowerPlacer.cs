@@ -127,7 +127,7 @@ public class TowerPlacer : MonoBehaviour
             {
                 if (CurrentTowerIndex == 0)
                 {
-                    CurrentTowerIndex += 10; // add 10 to stop out of bounds as it will modulo later
+                    CurrentTowerIndex += Lv1effigies.Count; // add a full cycle to stop out of bounds as it will modulo later
                 }
                 CurrentTowerIndex -= 1;
                 Destroy(tempObject);
@@ -675,11 +675,10 @@ public class TowerPlacer : MonoBehaviour
         GameObject tower;
         Transform closest = null;
         float distanceToTower = Mathf.Infinity;
-        Vector3 currentPosition = towerLocation;
 
         //Loop through towers to find the closest and then remove it, destroy it from all clients 
         foreach(GameObject twr in towers){
-            float dist = Vector3.Distance(twr.transform.position, currentPosition);
+            float dist = Vector3.Distance(twr.transform.position, towerLocation);
             if (dist < distanceToTower)
             {
                 closest = twr.transform;
