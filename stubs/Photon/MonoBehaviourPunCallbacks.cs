@@ -1,5 +1,5 @@
 // A plain stand-in for Photon PUN (and its server, in the same process), written for this project:
-// the base classes that scripts derive from to reach their PhotonView and to hear PUN's callbacks.
+// the base class that scripts derive from to hear PUN's callbacks.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Photon.Realtime;
@@ -7,25 +7,13 @@ using UnityEngine;
 
 namespace Photon.Pun
 {
-    public class MonoBehaviourPun : MonoBehaviour
-    {
-        public PhotonView photonView
-        {
-            get { return GetComponent<PhotonView>(); }
-        }
-    }
-
     /// <summary>
     /// PhotonNetwork calls these on every enabled one on an active object, a frame after the
     /// request or event they answer. They do nothing unless overridden.
     /// </summary>
-    public class MonoBehaviourPunCallbacks : MonoBehaviourPun
+    public class MonoBehaviourPunCallbacks : MonoBehaviour
     {
         public virtual void OnConnectedToMaster()
-        {
-        }
-
-        public virtual void OnJoinedLobby()
         {
         }
 
@@ -34,19 +22,11 @@ namespace Photon.Pun
         {
         }
 
-        public virtual void OnCreatedRoom()
-        {
-        }
-
         public virtual void OnJoinedRoom()
         {
         }
 
         public virtual void OnCreateRoomFailed(short returnCode, string message)
-        {
-        }
-
-        public virtual void OnJoinRoomFailed(short returnCode, string message)
         {
         }
 
@@ -67,10 +47,6 @@ namespace Photon.Pun
         }
 
         public virtual void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps)
-        {
-        }
-
-        public virtual void OnDisconnected(DisconnectCause cause)
         {
         }
     }

@@ -93,13 +93,8 @@ namespace Photon.Pun
                 }
                 inLobby = true;
                 lastRoomList = RoomListKey();
-                int sent = epoch;
-                Deliver(callbacks => callbacks.OnJoinedLobby());
-                if (sent == epoch && inLobby)
-                {
-                    List<RoomInfo> roomList = PunServer.VisibleRooms();
-                    Deliver(callbacks => callbacks.OnRoomListUpdate(roomList));
-                }
+                List<RoomInfo> roomList = PunServer.VisibleRooms();
+                Deliver(callbacks => callbacks.OnRoomListUpdate(roomList));
             });
             return true;
         }
@@ -125,7 +120,7 @@ namespace Photon.Pun
                 Answer(() => Deliver(callbacks => callbacks.OnCreateRoomFailed(32766, "A game with the specified id already exist.")));
                 return true;
             }
-            EnterRoom(room, true);
+            EnterRoom(room);
             return true;
         }
 
@@ -146,10 +141,10 @@ namespace Photon.Pun
             string message;
             if (PunServer.Refuses(room, out code, out message))
             {
-                Answer(() => Deliver(callbacks => callbacks.OnJoinRoomFailed(code, message)));
+                // PUN would answer with OnJoinRoomFailed, which no script here listens to.
                 return true;
             }
-            EnterRoom(room, false);
+            EnterRoom(room);
             return true;
         }
 
@@ -167,7 +162,7 @@ namespace Photon.Pun
                 Answer(() => Deliver(callbacks => callbacks.OnJoinRandomFailed(32760, "No match found")));
                 return true;
             }
-            EnterRoom(room, false);
+            EnterRoom(room);
             return true;
         }
 
@@ -198,8 +193,8 @@ namespace Photon.Pun
         }
 
         /// <summary>
-        /// Leaves any room at once and disconnects; OnLeftRoom (when it was in or leaving a room)
-        /// and OnDisconnected follow. Answers still on their way are dropped.
+        /// Leaves any room at once and disconnects; OnLeftRoom follows when it was in or leaving a
+        /// room. Answers still on their way are dropped.
         /// </summary>
         public static void Disconnect()
         {
@@ -212,18 +207,10 @@ namespace Photon.Pun
             inLobby = false;
             state = ClientState.Disconnected;
             epoch++;
-            Answer(() =>
+            if (leftRoom)
             {
-                int sent = epoch;
-                if (leftRoom)
-                {
-                    Deliver(callbacks => callbacks.OnLeftRoom());
-                }
-                if (sent == epoch)
-                {
-                    Deliver(callbacks => callbacks.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
-                }
-            });
+                Answer(() => Deliver(callbacks => callbacks.OnLeftRoom()));
+            }
         }
 
         /// <summary>
@@ -368,22 +355,14 @@ namespace Photon.Pun
         /// </summary>
         internal static void PropertiesChanged(Player player, Hashtable changed)
         {
-            Room room = player.room;
-            if (room == null || room != serverRoom)
-            {
-                return;
-            }
-            Answer(() =>
-            {
-                if (currentRoom == room)
-                {
-                    Deliver(callbacks => callbacks.OnPlayerPropertiesUpdate(player, changed));
-                }
-            });
+            InRoomLater(player.room, callbacks => callbacks.OnPlayerPropertiesUpdate(player, changed));
         }
 
-        /// <summary>Another player entered or left this client's room: the callback follows a frame later.</summary>
-        internal static void OtherPlayerMoved(Room room, Action<MonoBehaviourPunCallbacks> callback)
+        /// <summary>
+        /// Something happened in that room (a player entered, left or changed properties): if it is
+        /// this client's room, the callback follows a frame later.
+        /// </summary>
+        internal static void InRoomLater(Room room, Action<MonoBehaviourPunCallbacks> callback)
         {
             if (room == null || room != serverRoom)
             {
@@ -429,7 +408,7 @@ namespace Photon.Pun
             PhotonServerSettings = new ServerSettings();
         }
 
-        static void EnterRoom(Room room, bool created)
+        static void EnterRoom(Room room)
         {
             state = ClientState.Joining;
             inLobby = false;
@@ -440,14 +419,7 @@ namespace Photon.Pun
                 state = ClientState.Joined;
                 currentRoom = room;
                 int sent = epoch;
-                if (created)
-                {
-                    Deliver(callbacks => callbacks.OnCreatedRoom());
-                }
-                if (sent == epoch)
-                {
-                    Deliver(callbacks => callbacks.OnJoinedRoom());
-                }
+                Deliver(callbacks => callbacks.OnJoinedRoom());
                 // A client joining after the master loaded a level follows it there.
                 if (sent == epoch && AutomaticallySyncScene && room.level != null
                     && room.level != SceneManager.GetActiveScene().name)

@@ -82,7 +82,7 @@ namespace Photon.Pun
             Player player = new Player(nickName);
             PunServer.AddPlayer(room, player);
             other = player;
-            PhotonNetwork.OtherPlayerMoved(room, callbacks => callbacks.OnPlayerEnteredRoom(player));
+            PhotonNetwork.InRoomLater(room, callbacks => callbacks.OnPlayerEnteredRoom(player));
             return player;
         }
 
@@ -118,12 +118,8 @@ namespace Photon.Pun
                 return false;
             }
             Room room = player.room;
-            bool shared = room == PhotonNetwork.ServerRoom;
             PunServer.RemovePlayer(player);
-            if (shared)
-            {
-                PhotonNetwork.OtherPlayerMoved(room, callbacks => callbacks.OnPlayerLeftRoom(player));
-            }
+            PhotonNetwork.InRoomLater(room, callbacks => callbacks.OnPlayerLeftRoom(player));
             return true;
         }
 

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using Photon.Realtime;
 using UnityEngine;
 
 namespace Photon.Pun
@@ -18,13 +17,7 @@ namespace Photon.Pun
 
     public enum RpcTarget
     {
-        All,
-        Others,
-        MasterClient,
-        AllBuffered,
-        OthersBuffered,
-        AllViaServer,
-        AllBufferedViaServer
+        All
     }
 
     public class PhotonView : MonoBehaviour
@@ -51,50 +44,13 @@ namespace Photon.Pun
             }
         }
 
-        /// <summary>The owning player, or null for an object of the scene or an owner no longer here.</summary>
-        public Player Owner
-        {
-            get
-            {
-                if (OwnerActorNr == 0)
-                {
-                    return null;
-                }
-                if (OwnerActorNr == PhotonNetwork.LocalPlayer.ActorNumber)
-                {
-                    return PhotonNetwork.LocalPlayer;
-                }
-                return PhotonNetwork.CurrentRoom == null ? null : PhotonNetwork.CurrentRoom.GetPlayer(OwnerActorNr);
-            }
-        }
-
         /// <summary>
-        /// Calls the [PunRPC] method of that name on the clients the target names. The other
-        /// clients are not in this process, so only this client's own run is left: at once, for
-        /// All, AllBuffered, AllViaServer, AllBufferedViaServer, and MasterClient on the master.
+        /// Calls the [PunRPC] method of that name on all clients. The other clients are not in
+        /// this process, so only this client's own run is left, at once.
         /// </summary>
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
-            bool here;
-            switch (target)
-            {
-                case RpcTarget.All:
-                case RpcTarget.AllBuffered:
-                case RpcTarget.AllViaServer:
-                case RpcTarget.AllBufferedViaServer:
-                    here = true;
-                    break;
-                case RpcTarget.MasterClient:
-                    here = PhotonNetwork.IsMasterClient;
-                    break;
-                default:
-                    here = false;
-                    break;
-            }
-            if (here)
-            {
-                RunRpc(methodName, parameters);
-            }
+            RunRpc(methodName, parameters);
         }
 
         /// <summary>

@@ -29,11 +29,6 @@ namespace Photon.Realtime
             CustomProperties = new Hashtable();
         }
 
-        public bool IsLocal
-        {
-            get { return this == PhotonNetwork.LocalPlayer; }
-        }
-
         public bool IsMasterClient
         {
             get { return room != null && room.MasterClientId == ActorNumber; }
@@ -73,11 +68,6 @@ namespace Photon.Realtime
                     CustomProperties[pair.Key] = pair.Value;
                 }
             }
-        }
-
-        public override string ToString()
-        {
-            return "#" + ActorNumber.ToString("00") + " '" + NickName + "'";
         }
     }
 
@@ -129,12 +119,6 @@ namespace Photon.Realtime
         {
             get { return isVisible; }
         }
-
-        public override string ToString()
-        {
-            return "Room: '" + name + "' " + (isVisible ? "visible" : "hidden") + ","
-                + (isOpen ? "open" : "closed") + " " + PlayerCount + "/" + maxPlayers;
-        }
     }
 
     /// <summary>The room a client is in.</summary>
@@ -143,7 +127,6 @@ namespace Photon.Realtime
         /// <summary>The players by actor number.</summary>
         public Dictionary<int, Player> Players { get; private set; }
         public int MasterClientId { get; internal set; }
-        public bool BroadcastPropertiesChangeToAll { get; private set; }
 
         internal int nextActorNumber = 1;
         /// <summary>The level its master last loaded with AutomaticallySyncScene on, or null.</summary>
@@ -155,7 +138,6 @@ namespace Photon.Realtime
             maxPlayers = options.MaxPlayers;
             isOpen = options.IsOpen;
             isVisible = options.IsVisible;
-            BroadcastPropertiesChangeToAll = options.BroadcastPropsChangeToAll;
         }
 
         public override int PlayerCount
@@ -175,12 +157,6 @@ namespace Photon.Realtime
                     PhotonNetwork.RoomListChanged();
                 }
             }
-        }
-
-        public Player GetPlayer(int actorNumber)
-        {
-            Player player;
-            return Players.TryGetValue(actorNumber, out player) ? player : null;
         }
 
         internal bool IsFull
@@ -206,11 +182,5 @@ namespace Photon.Realtime
     public class AppSettings
     {
         public string AppIdChat = "";
-    }
-
-    public enum DisconnectCause
-    {
-        None,
-        DisconnectByClientLogic
     }
 }

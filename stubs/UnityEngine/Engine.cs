@@ -282,8 +282,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopRoutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
-
         /// <summary>Runs the routine to its next yield; false once it has ended or thrown.</summary>
         static bool Advance(Coroutine c)
         {

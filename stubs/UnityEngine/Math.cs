@@ -257,7 +257,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(0);
         public static int seed { set { rng = new System.Random(value); } }
-        public static void InitState(int s) { seed = s; }
         /// <summary>Leaves out max.</summary>
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
         /// <summary>Takes in max.</summary>

@@ -80,7 +80,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         internal void SetActiveQuiet(bool value) => active = value;
         public void SetActive(bool value)
@@ -111,12 +110,6 @@ namespace UnityEngine
         /// <summary>The first active object with that name.</summary>
         public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-
-        /// <summary>Calls the method of that name on every MonoBehaviour of this object that has it.</summary>
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var b in components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, methodName, value);
-        }
     }
 
     public class Component : Object
@@ -149,7 +142,6 @@ namespace UnityEngine
             var m = Engine.FindMethod(GetType(), methodName, 0);
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines() => Engine.StopRoutines(this);
     }
 
     public class Transform : Component, IEnumerable

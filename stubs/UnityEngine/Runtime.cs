@@ -84,9 +84,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(int id, float value) => parameters["#" + id] = value;
-        public float GetFloat(int id) => parameters.TryGetValue("#" + id, out var v) ? (float)v : 0f;
         public void SetTrigger(string name) => triggers.Add(name);
 
         /// <summary>Animation events reach the enabled scripts of the animator's object.</summary>
@@ -187,7 +185,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Output.WriteLine(message);
-        public static void LogWarning(object message) => Engine.Output.WriteLine("Warning: " + message);
         public static void LogError(object message) => Engine.Output.WriteLine("Error: " + message);
     }
 
