@@ -548,14 +548,15 @@ public class TowerPlacer : MonoBehaviour
     GameObject InstantiateTower(GameObject tower, Vector3 towerPosition, Quaternion towerRotation)
     {
 
+        if (UpgradeShop.dollars < tower.GetComponent<TowerCost>().Cost)
+        {
+            return this.gameObject;
+        }
+        UpgradeShop.dollars -= tower.GetComponent<TowerCost>().Cost;
+
         //if we are not in a room, singleplayer, place the tower but instantiate the children too, so rotating and assorted parts work
         if (PhotonNetwork.CurrentRoom == null)
         {
-            if (UpgradeShop.dollars < tower.GetComponent<TowerCost>().Cost)
-            {
-                return this.gameObject;
-            }
-            UpgradeShop.dollars -= tower.GetComponent<TowerCost>().Cost;
             GameObject towerInstantiated = Instantiate(tower, towerPosition, towerRotation); //this means child objects get instantiated too
             towerInstantiated.SetActive(true);
             if (towerInstantiated.name != "RoadSpikes(Clone)" && towerInstantiated.name != "MonkeyGlue(Clone)")
@@ -566,11 +567,7 @@ public class TowerPlacer : MonoBehaviour
         }
         else //if in a room, instantiate tower with RPC to all other users
         {
-            if (UpgradeShop.dollars >= tower.GetComponent<TowerCost>().Cost)
-            {
-                UpgradeShop.dollars -= tower.GetComponent<TowerCost>().Cost;
-                view.RPC("RPCTowerSpawn", RpcTarget.All, towerPosition, tower.name);
-            }
+            view.RPC("RPCTowerSpawn", RpcTarget.All, towerPosition, tower.name);
         }
 
 
