@@ -42,8 +42,7 @@ public class PlayerItem : MonoBehaviourPunCallbacks
     public void OnClickAvatar()
     {
         Hashtable properties = new Hashtable();
-        object avatar = PhotonNetwork.LocalPlayer.CustomProperties["playerAvatar"];
-        if (avatar is int && (int)avatar == 0)
+        if (PhotonNetwork.LocalPlayer.CustomProperties["playerAvatar"] is 0)
         {
             properties["playerAvatar"] = 1;
         }
@@ -65,11 +64,11 @@ public class PlayerItem : MonoBehaviourPunCallbacks
     void UpdatePlayerItem(Player _player)
     {
         object avatar = _player.CustomProperties["playerAvatar"];
-        if (avatar is int && (int)avatar == 0)
+        if (avatar is 0)
         {
             playerAvatar.text = "Bloon";
         }
-        else if (avatar is int && (int)avatar == 1)
+        else if (avatar is 1)
         {
             playerAvatar.text = "Monkey";
         }
