@@ -33,16 +33,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.persistent = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object =>
-            Engine.Instantiate(original, null, GoOf(original).transform.position, GoOf(original).transform.rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Engine.Instantiate(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var clone = Engine.Instantiate(original, null, position, rotation);
-            GoOf(clone).transform.SetParent(parent, true);
-            return clone;
-        }
         /// <summary>The clone becomes a child of parent, keeping the original's local pose.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             Engine.Instantiate(original, parent, Vector3.zero, Quaternion.identity);
@@ -65,7 +57,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -198,7 +189,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) => localRotation = localRot * Quaternion.Euler(x, y, z);
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
         public void Translate(Vector3 translation) => position += rotation * translation;
     }
 

@@ -72,16 +72,11 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
-        public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -89,11 +84,7 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignored.Add(key); else ignored.Remove(key);
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -108,7 +99,7 @@ namespace UnityEngine
                 if (d.HasValue && d.Value <= best)
                 {
                     best = d.Value;
-                    hitInfo = new RaycastHit { point = origin + dir * d.Value, distance = d.Value, collider = c };
+                    hitInfo = new RaycastHit { point = origin + dir * d.Value };
                     found = true;
                 }
             }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
         public static bool GetKey(KeyCode key) => Engine.held.Contains(key);
-        public static bool GetKey(string name) => GetKey(Parse(name));
         public static bool anyKey => Engine.held.Count > 0;
         public static bool GetButtonDown(string button) => button == "Jump" && GetKeyDown(KeyCode.Space);
 
@@ -121,7 +120,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(string name) { this.name = name; }
-        public Material(Material source) { name = source.name; }
     }
 
     public class Renderer : Component
@@ -148,7 +146,6 @@ namespace UnityEngine
         /// <summary>A sound counts as playing for one second of frames after Play, or for good when looping.</summary>
         public bool isPlaying => playedAt > float.NegativeInfinity && (loop || (Engine.frameCount - playedAt) * Engine.FrameStep < 1f);
         public void Play() => playedAt = Engine.frameCount;
-        public void Stop() => playedAt = float.NegativeInfinity;
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -163,10 +160,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
+        /// <summary>Nothing is drawn, so only the fullscreen flag is kept.</summary>
+        public static void SetResolution(int w, int h, bool fullscreen) => fullScreen = fullscreen;
     }
 
     public class Display
