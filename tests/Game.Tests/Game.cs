@@ -18,8 +18,7 @@ static class Game
     static Commands commands;
 
     public static readonly string[] ToLevelSelect = { "click MainMenuController.LoadLevelSelect", "click SingleOrMultiSelect.SinglePlayerSelected" };
-    public static readonly string[] Hedge = { "click MainMenuController.LoadLevelSelect", "click SingleOrMultiSelect.SinglePlayerSelected",
-        "click LevelSelect.SelectedHedge", "click GameModeSelect.EasySelect" };
+    public static readonly string[] Hedge = ToLevelSelect.Concat(new[] { "click LevelSelect.SelectedHedge", "click GameModeSelect.EasySelect" }).ToArray();
     /// <summary>Connected, in a quick-match room as master (the monkey) with Bob, the bloon.</summary>
     public static readonly string[] MonkeyMatch = { "click MainMenuController.LoadLevelSelect", "click ConnectToServer.OnClickConnect",
         "click MatchmakingLobbyManager.FindMatch", "remote join Bob", "wait 0.1" };
@@ -46,7 +45,7 @@ static class Game
         return output.ToString();
     }
 
-    public static string Start(string[] prefix, params string[] lines) => Start(Join(prefix, lines));
+    public static string Start(string[] prefix, params string[] lines) => Start(prefix.Concat(lines).ToArray());
 
     /// <summary>More commands in the same run; returns what they printed.</summary>
     public static string Then(params string[] lines)
@@ -54,14 +53,6 @@ static class Game
         int from = output.GetStringBuilder().Length;
         foreach (var line in lines) commands.Execute(line);
         return output.ToString().Substring(from);
-    }
-
-    static string[] Join(string[] a, string[] b)
-    {
-        var all = new string[a.Length + b.Length];
-        a.CopyTo(all, 0);
-        b.CopyTo(all, a.Length);
-        return all;
     }
 
     public static GameObject Find(string name) => Commands.Find(name);
